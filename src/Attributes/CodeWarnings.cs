@@ -1,0 +1,10 @@
+namespace SOLVOFEN.NetExtension.Attributes;
+
+/// <summary>
+/// Shared message texts for members meant only for serializers.
+/// </summary>
+public static class CodeWarnings
+{
+    public const string DefaultConstructorIsForSerializerOnly = "Do not use default constructor for explicit entity creation. Use parameterized constructor instead";
+    public const string PropertySetterIsForSerializerOnly = "Do not use proerty setter explicitly. It is for serializer only";
+}

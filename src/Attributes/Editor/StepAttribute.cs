@@ -1,0 +1,19 @@
+namespace SOLVOFEN.NetExtension.Attributes.Editor;
+
+/// <summary>
+/// Step sizes and shown decimals for a numeric editor; decimals default to 2.
+/// </summary>
+[AttributeUsage(AttributeTargets.Property)]
+public class StepAttribute : Attribute
+{
+    public double SmallChange { get; }
+    public double LargeChange { get; }
+    public int Decimals { get; }
+
+    public StepAttribute(double smallChange, double largeChange, int decimals = 2)
+    {
+        SmallChange = smallChange;
+        LargeChange = largeChange;
+        Decimals = decimals;
+    }
+}

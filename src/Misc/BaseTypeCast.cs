@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using SOLVOFEN.NetExtension.Attributes.Code;
+using SOLVOFEN.NetExtension.Extensions;
+
+namespace SOLVOFEN.NetExtension.Misc
+{
+    /// <summary>
+    /// Upcasts without a runtime check; the generic constraint makes the conversion valid at
+    /// compile time.
+    /// </summary>
+    public static class BaseTypeCast<TBase>
+    {
+        public static TBase Do<T>(T instance) where T : TBase
+        {
+            return instance;
+        }
+
+        public static IEnumerable<TBase> Enumerate<T>(IEnumerable<T> enumerable) where T : TBase
+        {
+            // OfType skips null elements, so the result can hold fewer items than the source.
+            return enumerable!.OfType<TBase>();
+        }
+    }
+}
