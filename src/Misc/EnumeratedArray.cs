@@ -150,6 +150,17 @@ namespace SOLVOFEN.NetExtension.Misc
             }
         }
 
+        /// <summary>
+        /// Each key gets its initializer's value, or default(TValue) without an initializer.
+        /// </summary>
+        public void ResetToDefaults()
+        {
+            foreach (TEnum key in LocalKeys)
+            {
+                this[key] = _initializeFunc is null ? default! : _initializeFunc(key);
+            }
+        }
+
         public void SetFrom(IEnumerable<KeyValuePair<TEnum, TValue>> values)
         {
             // Keys not in values go back to their initial state first.

@@ -8,6 +8,6 @@ public class AssemblyForceReferenceAttribute : Attribute
     /// </summary>
     public AssemblyForceReferenceAttribute(Type forcedType)
     {
-        forcedType.NotNull();
+        forcedType.NotNull(nameof(forcedType));
     }
 }
