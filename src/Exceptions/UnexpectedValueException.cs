@@ -6,10 +6,10 @@ using System.Runtime.Serialization;
 public class UnexpectedValueException : NotSupportedException
 {
     /// <summary>
-    /// nameof(Enum) is always the literal "Enum", not the actual enum type name.
+    /// The message names the value and its enumeration type.
     /// </summary>
     public UnexpectedValueException(Enum enumValue)
-        : base($"Value '{enumValue}' of enumeration '{nameof(Enum)}' is not supported")
+        : base($"Value '{enumValue}' of enumeration '{enumValue.GetType().Name}' is not supported")
     {
     }
 

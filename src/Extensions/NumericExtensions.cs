@@ -116,11 +116,11 @@ public static class NumericExtensions
     public static int GetDecimalPlaces(this decimal d) => (decimal.GetBits(d)[3] & 0b_00000111_11111111_11111111_11111111) >> 16;
 
     /// <summary>
-    /// With '#' before the point, a value of zero, or any value below 1, has no leading zero. For
-    /// example, 0.5 gives ".5". The overload below uses "0." and keeps the zero.
+    /// With "0." before the point, a value below 1 keeps its leading zero. For example, 0.5 gives
+    /// "0.5", as in the overload below.
     /// </summary>
     [Pure]
-    public static string ToStringWithFixedPoint(this double d, IFormatProvider formatProvider, int maxPrecision = 15) => d.ToString("#." + new string('#', maxPrecision), formatProvider);
+    public static string ToStringWithFixedPoint(this double d, IFormatProvider formatProvider, int maxPrecision = 15) => d.ToString("0." + new string('#', maxPrecision), formatProvider);
 
     [Pure]
     public static string ToStringWithFixedPoint(this double d, int maxPrecision = 15) => d.ToString("0." + new string('#', maxPrecision));

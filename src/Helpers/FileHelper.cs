@@ -3,13 +3,12 @@ namespace SOLVOFEN.NetExtension.Helpers;
 public static class FileHelper
 {
     /// <summary>
-    /// A bare file name has an empty directory part, which would fail here; callers should pass a
-    /// path with a folder.
+    /// A bare file name has an empty directory part, the current folder, so nothing is created.
     /// </summary>
     public static void EnsureFileDirectoryExists(string filePath)
     {
         string? directory = Path.GetDirectoryName(filePath);
-        if (directory != null && Directory.Exists(directory) is false)
+        if (string.IsNullOrEmpty(directory) is false && Directory.Exists(directory) is false)
         {
             Directory.CreateDirectory(directory);
         }

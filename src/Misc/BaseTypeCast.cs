@@ -19,8 +19,9 @@ namespace SOLVOFEN.NetExtension.Misc
 
         public static IEnumerable<TBase> Enumerate<T>(IEnumerable<T> enumerable) where T : TBase
         {
-            // OfType skips null elements, so the result can hold fewer items than the source.
-            return enumerable!.OfType<TBase>();
+            // Each item is upcast as it is, nulls included, so the result has as many items as the
+            // source.
+            return enumerable!.Select(x => (TBase)x);
         }
     }
 }

@@ -141,8 +141,8 @@ namespace SOLVOFEN.NetExtension.Misc
             }
             else
             {
-                // Equals is called on each stored value, so a null value throws here.
-                var values = _dictionary.AssertNoNull().Where(pair => !pair.Value.Equals(aValue));
+                // The default comparer is null-safe, so null values compare without throwing.
+                var values = _dictionary.AssertNoNull().Where(pair => !EqualityComparer<TValue>.Default.Equals(pair.Value, aValue));
                 foreach (var value in values)
                 {
                     _dictionary[value.Key] = aValue;

@@ -51,8 +51,9 @@ public class ProgressInfo : NotificationObject
 	public void Initialize(
 		int stepsCount)
 	{
-		// IsError is not reset, so an error flag from an earlier run stays set.
+		// IsError is reset, so an error flag from an earlier run does not carry over.
 		StepsCount = stepsCount;
+		IsError = false;
 		
 		CurrentStep = 0;
 		Message = String.Empty;
