@@ -106,6 +106,8 @@ public class ExtensionsTests
         Assert.True(1.0.IsFloatingPointEqual(1.05, 0.1));
         Assert.Equal(-1, 1.0.FloatingPointCompare(2.0));
         Assert.Equal(0, 1.0.FloatingPointCompare(1.0));
+        Assert.True((0.1 + 0.2).IsFloatingPointEqual(0.3));
+        Assert.Equal(0, (0.1 + 0.2).FloatingPointCompare(0.3));
         Assert.Equal("1.5", 1.500m.Normalize().ToString(CultureInfo.InvariantCulture));
         Assert.Equal(2, 1.50m.GetDecimalPlaces());
         Assert.Equal(0.5, 1.DivideBy(2));

@@ -50,9 +50,12 @@ public static class NumericExtensions
     [Pure]
     public static bool IsIntegral(this double d) => Math.Abs(d % 1).IsFloatingPointZero();
 
+    // Default tolerance for ordinary rounding error, as in 0.1 + 0.2 against 0.3.
+    private const double RoundingEpsilon = 1e-9;
+
     // Compare floating point values allowing for an epsilon error and returns whether values are equal.
     [Pure]
-    public static bool IsFloatingPointEqual(this double me, double aOther, double aEpsilon = double.Epsilon) => aOther == me ? true : Math.Abs(me - aOther) <= aEpsilon;
+    public static bool IsFloatingPointEqual(this double me, double aOther, double aEpsilon = RoundingEpsilon) => aOther == me ? true : Math.Abs(me - aOther) <= aEpsilon;
 
     // Check if the floating point value is zero allowing for an epsilon error.
     [Pure]
@@ -62,11 +65,11 @@ public static class NumericExtensions
     [Pure]
     public static int FloatingPointCompare(this double double1, double double2)
     {
-        // Differences at or below double.Epsilon count as equal. A NaN on either side gives -1,
+        // Differences at or below RoundingEpsilon count as equal. A NaN on either side gives -1,
         // because NaN > 0 is false.
         var resultDouble = double1 - double2;
 
-        if (Math.Abs(resultDouble) <= double.Epsilon)
+        if (Math.Abs(resultDouble) <= RoundingEpsilon)
         {
             return 0;
         }
