@@ -60,6 +60,16 @@ public class CollectionsTests
         collection.Add(2);
         collection.CommitPending();
         Assert.Equal<int>([2], collection);
+
+        // Sessions opened and closed on many threads at once leave no session open.
+        void OpenAndClose() { for (var i = 0; i < 1_000_000; i++) using (collection.StartCommit()) Thread.SpinWait(1); }
+        Thread[] threads = [new(OpenAndClose), new(OpenAndClose)];
+        Array.ForEach(threads, thread => thread.Start());
+        Array.ForEach(threads, thread => thread.Join());
+        collection.Add(3);
+        collection.CommitPending();
+        collection.Add(4);
+        Assert.Throws<InvalidOperationException>(() => collection.Remove(3));
     }
 
     [Fact]

@@ -42,13 +42,13 @@ namespace SOLVOFEN.NetExtension.Misc
             public CommitSession(DeferrableObservableCollection<T> owner)
             {
                 _owner = owner;
-                // The counter is changed without taking SyncRoot.
-                _owner._commitSessionCounter++;
+                // Changed atomically, since sessions start and end on any thread without SyncRoot.
+                Interlocked.Increment(ref _owner._commitSessionCounter);
             }
             
             public void Dispose()
             {
-                _owner._commitSessionCounter--;
+                Interlocked.Decrement(ref _owner._commitSessionCounter);
             }
         }
         
