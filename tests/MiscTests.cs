@@ -28,6 +28,10 @@ public class MiscTests
         Assert.Equal(["B", "BB"], query.SelectWhere(x => x != "a", x => x?.ToUpperInvariant()));
         Assert.Equal([1, 0, 2], query.GroupBy(x => x?.Length ?? 0).Select(g => g.Key));
         Assert.Equal([null, "a", "b", "bb"], query.OrderBy(x => x));
+        var keysOutsideExecute = 0;
+        query.GroupBy(_ => keysOutsideExecute += Monitor.IsEntered(query) ? 0 : 1);
+        query.OrderBy(_ => keysOutsideExecute += Monitor.IsEntered(query) ? 0 : 1);
+        Assert.Equal(0, keysOutsideExecute);
     }
 
     [Fact]
@@ -108,7 +112,7 @@ public class MiscTests
     {
         public TResult Execute<TResult>(Func<IReadOnlyCollection<T>, TResult> func)
         {
-            lock (items)
+            lock (this)
             {
                 return func(items.ToArray());
             }

@@ -116,8 +116,8 @@ public static class IThreadSafeQueryExtensions
 		this IThreadSafeQuery<T> me, System.Func<T, TKey> keySelector)
 	{
 		return me.Execute(
-			list => list.GroupBy(keySelector)
-		).ToArray();
+			list => list.GroupBy(keySelector).ToArray()
+		);
 	}
 	/// <summary>
 	/// OrderBy наружу коекции.
@@ -126,7 +126,7 @@ public static class IThreadSafeQueryExtensions
 		this IThreadSafeQuery<T> me, System.Func<T, TKey> keySelector)
 	{
 		return me.Execute(
-			list => list.OrderBy(keySelector)
-		).ToArray();
+			list => list.OrderBy(keySelector).ToArray()
+		);
 	}
 }
