@@ -97,6 +97,17 @@ public class LocksTests
         }
 
         Assert.True(EntersOnOtherThread(() => ex.TryEnterWrite(1000)));
+
+        // Another reader leaving wakes a writer that holds a read of its own.
+        using (ex.EnterRead())
+        {
+            var otherRead = new Thread(() => { using (ex.EnterRead()) Thread.Sleep(100); });
+            otherRead.Start();
+            Thread.Sleep(50);
+            using var write = ex.TryEnterWrite(2000);
+            Assert.NotNull(write);
+            otherRead.Join();
+        }
     }
 
     [Fact]

@@ -106,8 +106,10 @@ public abstract class ReaderWriterLockBase
 		{
 			_readerCountInCurrentThread.Value--;
 		}
-		// Only the last reader pulses, and PulseAll must be called while holding _noReadersPulse.
-		if (Interlocked.Decrement(ref _readerCount) == 0)
+		// The last reader pulses, and with per-thread counts every reader does, since a writer
+		// that holds reads of its own waits only for the others. PulseAll must be called while
+		// holding _noReadersPulse.
+		if (Interlocked.Decrement(ref _readerCount) == 0 || _readerCountInCurrentThread != null)
 		{
 			lock (_noReadersPulse)
 			{
