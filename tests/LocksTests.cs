@@ -101,9 +101,10 @@ public class LocksTests
         // Another reader leaving wakes a writer that holds a read of its own.
         using (ex.EnterRead())
         {
-            var otherRead = new Thread(() => { using (ex.EnterRead()) Thread.Sleep(100); });
+            using var otherEntered = new ManualResetEventSlim();
+            var otherRead = new Thread(() => { using (ex.EnterRead()) { otherEntered.Set(); Thread.Sleep(100); } });
             otherRead.Start();
-            Thread.Sleep(50);
+            otherEntered.Wait();
             using var write = ex.TryEnterWrite(2000);
             Assert.NotNull(write);
             otherRead.Join();
