@@ -55,7 +55,6 @@ namespace SOLVOFEN.NetExtension.Misc
         /// </summary>
         public EnumeratedArray(Func<TEnum, long> convertFunc, Func<TEnum, TValue> initializeFunc)
         {
-            long min;
             long max;
             if (convertFunc is null)
             {
