@@ -7,14 +7,14 @@ public static class TimeZoneInfoHelper
     /// <summary>
     /// Only Linux uses IANA ids here; other platforms get Windows ids.
     /// </summary>
-    private static readonly bool IsUnix = RuntimeInformation.IsOSPlatform(OSPlatform.Linux);
+    private static readonly bool IsLinux = RuntimeInformation.IsOSPlatform(OSPlatform.Linux);
 
     private static TimeZoneInfo? _russianStandardTime;
 
     public static TimeZoneInfo RussianStandardTime
     {
         // Cached after the first lookup; throws when the zone is not on the system.
-        get { return _russianStandardTime ??= TimeZoneInfo.FindSystemTimeZoneById(IsUnix ? "Europe/Moscow" : "Russian Standard Time"); }
+        get { return _russianStandardTime ??= TimeZoneInfo.FindSystemTimeZoneById(IsLinux ? "Europe/Moscow" : "Russian Standard Time"); }
     }
 
     #region CentralStandardTime
@@ -23,7 +23,7 @@ public static class TimeZoneInfoHelper
 
     public static TimeZoneInfo CentralStandardTime
     {
-        get { return _centralStandardTime ??= TimeZoneInfo.FindSystemTimeZoneById(IsUnix ? "America/Chicago" : "Central Standard Time"); }
+        get { return _centralStandardTime ??= TimeZoneInfo.FindSystemTimeZoneById(IsLinux ? "America/Chicago" : "Central Standard Time"); }
     }
 
     #endregion CentralStandardTime
@@ -34,7 +34,7 @@ public static class TimeZoneInfoHelper
 
     public static TimeZoneInfo EasternStandardTime
     {
-        get { return _easternStandardTime ??= TimeZoneInfo.FindSystemTimeZoneById(IsUnix ? "America/New_York" : "Eastern Standard Time"); }
+        get { return _easternStandardTime ??= TimeZoneInfo.FindSystemTimeZoneById(IsLinux ? "America/New_York" : "Eastern Standard Time"); }
     }
 
     #endregion EasternStandardTime
